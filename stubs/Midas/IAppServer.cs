@@ -1,0 +1,25 @@
+// Stub: stands in for the IAppServer interface of the Midas type library, which belongs to the
+// client's vendor and which no registry serves. It holds only the provider members that KNmCtpli
+// implements, with the signatures that KNmCtpli writes.
+namespace Midas
+{
+    /// <summary>
+    /// The provider calls that a Midas client program makes on its application server.
+    /// </summary>
+    public interface IAppServer
+    {
+        object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData);
+
+        object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData);
+
+        object AS_DataRequest(string ProviderName, object Data);
+
+        object AS_GetProviderNames();
+
+        object AS_GetParams(string ProviderName, ref object OwnerData);
+
+        object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData);
+
+        void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData);
+    }
+}
