@@ -33,8 +33,8 @@ namespace KNmCtpliBD
         private string g_valueB;
 
         /// <summary>
-        /// Retries once after a communication failure or timeout. A second failure in the retry is
-        /// not caught here, so it reaches the COM caller as the raw exception.
+        /// Retries once only when the channel had already failed before the call. A second failure
+        /// in the retry is not caught here, so it reaches the COM caller as the raw exception.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -49,19 +49,21 @@ namespace KNmCtpliBD
             {
                 throw new global::System.Runtime.InteropServices.COMException(faultexception.Message);
             }
-            catch (global::System.ServiceModel.CommunicationException)
+            catch (global::System.ServiceModel.CommunicationException ex)
             {
-                // Reconnect and log in again, then repeat the identical call. If the first attempt
-                // reached the server before failing, the delta may be applied twice.
+                // Reconnect and log in again. The call is repeated only when the channel was already
+                // faulted, so the delta never left; otherwise the server may have applied it, and
+                // sending it again could apply it twice, so the caller is told instead.
                 InicializaServer();
+                if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
                 object computed = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return computed == null ? global::System.DBNull.Value : computed;
             }
-            catch (global::System.TimeoutException)
+            catch (global::System.TimeoutException ex)
             {
+                // The server may have applied the delta before the timeout, so it is not sent again.
                 InicializaServer();
-                object computed = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return computed == null ? global::System.DBNull.Value : computed;
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (global::System.Exception exception)
             {
@@ -94,9 +96,8 @@ namespace KNmCtpliBD
             try
             {
                 object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramArray, ref OwnerData);
-                // The caller's Params is always reset to the empty string after success. Any array
-                // the server returned through paramArray is not passed back.
-                Params = "";
+                // The server's output parameters come back through paramArray.
+                Params = paramArray;
                 return result;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
@@ -107,14 +108,14 @@ namespace KNmCtpliBD
             {
                 InicializaServer();
                 object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramArray, ref OwnerData);
-                Params = "";
+                Params = paramArray;
                 return result;
             }
             catch (global::System.TimeoutException)
             {
                 InicializaServer();
                 object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramArray, ref OwnerData);
-                Params = "";
+                Params = paramArray;
                 return result;
             }
             catch (global::System.Exception exception)
@@ -475,8 +476,8 @@ namespace KNmCtpliBD
         }
 
         /// <summary>
-        /// Retries once after reconnecting. If a statement that changes data reached the server
-        /// before the failure, it may run twice.
+        /// Retries once after reconnecting, only when the channel had already failed before the
+        /// call, because a statement that changes data and reached the server must not run twice.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -493,9 +494,12 @@ namespace KNmCtpliBD
             {
                 throw new global::System.Runtime.InteropServices.COMException(faultexception.Message);
             }
-            catch (global::System.ServiceModel.CommunicationException)
+            catch (global::System.ServiceModel.CommunicationException ex)
             {
                 InicializaServer();
+                // Sent again only when the channel was already faulted, so the statement never left;
+                // otherwise it may have run, and the caller is told instead.
+                if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
                 // The cast is repeated because the array from the try block is not definitely
                 // assigned from the compiler's view inside the catch.
                 array = (object[])pDataIN;
@@ -503,13 +507,11 @@ namespace KNmCtpliBD
                 pDataOUT = result;
                 return computed;
             }
-            catch (global::System.TimeoutException)
+            catch (global::System.TimeoutException ex)
             {
+                // The statement may have run before the timeout, so it is not sent again.
                 InicializaServer();
-                array = (object[])pDataIN;
-                var computed = this.com.EjecutarSQL(array, out object[] result, out pStError);
-                pDataOUT = result;
-                return computed;
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (global::System.Exception exception)
             {
@@ -605,16 +607,15 @@ namespace KNmCtpliBD
 
         /// <summary>
         /// Rebuilds the channel, then logs in again with the stored login data. This relies on
-        /// Set_Appserver and ProgramLogin having both been called earlier. If ProgramLogin itself
-        /// hits a connection failure, it returns 0, so this method does not throw and the following
-        /// retry runs on an unauthenticated session.
+        /// Set_Appserver and ProgramLogin having both been called earlier.
         /// </summary>
         private void InicializaServer()
         {
             Set_Appserver(g_valueA, g_valueB);
             // Passing the fields as out arguments overwrites g_data_out and g_Txterror with the
-            // new login's results.
-            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            // new login's results. A connection failure returns 0 too, with the boxed 0 in place
+            // of the data array, and must stop the retry as well.
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || g_data_out is int)
             {
                 throw new global::System.Runtime.InteropServices.COMException(g_Txterror);
             }
@@ -624,8 +625,11 @@ namespace KNmCtpliBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel without closing the previous one.
+            global::System.ServiceModel.IClientChannel previous = (global::System.ServiceModel.IClientChannel)com;
             com = new global::KactusDiscovery.ServiceWrapper<global::KNmCtpliBD.ServiceReference.IBridgeContract>(valueA, valueB).Channel;
+            // The replaced channel is aborted so that its connection is released; it is often
+            // faulted, and Close would throw on it.
+            if (previous != null) previous.Abort();
         }
 
         /// <summary>

@@ -205,7 +205,7 @@ namespace KNmCtpliBD.Tests
             object[] records = (object[])bridge.AS_GetRecords("Clientes", -1, out int recsOut, 0, null, ref parameters, ref owner);
 
             global::Xunit.Assert.Equal(new object[] { "Clientes", "", new object[] { "" } }, records);
-            global::Xunit.Assert.Equal("", parameters);
+            global::Xunit.Assert.Equal(new object[] { "" }, (object[])parameters);
             parameters = 7;
             records = (object[])bridge.AS_GetRecords("Clientes", -1, out recsOut, 0, "select 1", ref parameters, ref owner);
             global::Xunit.Assert.Equal(new object[] { 7 }, (object[])records[2]);
@@ -248,7 +248,9 @@ namespace KNmCtpliBD.Tests
 
         /// <summary>
         /// Each restart drops the connection, so the next call of a retrying member must open a new
-        /// channel and log in again before the server will answer it.
+        /// channel and log in again before the server will answer it. AS_ApplyUpdates and
+        /// EjecutarSQL may have reached the server before the drop, so they report it instead of
+        /// sending the call again, and only their next call goes through the new channel.
         /// </summary>
         [global::Xunit.Fact]
         public void RetryingMembersReconnectAndLogInAgain()
@@ -265,6 +267,7 @@ namespace KNmCtpliBD.Tests
                 bridge.AS_GetRecords("Clientes", -1, out int recsOut, 0, "", ref parameters, ref owner);
                 global::Xunit.Assert.Equal(2, recsOut);
                 Restart(server);
+                ThrowsCom(Inactivity, () => bridge.AS_ApplyUpdates("Clientes", data, 0, out int lostCount, ref owner));
                 global::Xunit.Assert.Same(global::System.DBNull.Value, bridge.AS_ApplyUpdates("Clientes", data, 0, out int errorCount, ref owner));
                 Restart(server);
                 global::Xunit.Assert.Equal(data, (object[])bridge.AS_DataRequest("Clientes", data));
@@ -273,6 +276,7 @@ namespace KNmCtpliBD.Tests
                 Restart(server);
                 global::Xunit.Assert.Equal("", bridge.AS_GetProviderNames());
                 Restart(server);
+                ThrowsCom(Inactivity, () => bridge.EjecutarSQL(data, out object lostOut, out string lostError));
                 global::Xunit.Assert.Equal(2, bridge.EjecutarSQL(data, out object sqlOut, out string sqlError));
                 Restart(server);
                 global::Xunit.Assert.Equal(2, bridge.Progreso(data, out object progressOut, out string progressError));
@@ -302,6 +306,9 @@ namespace KNmCtpliBD.Tests
                 global::Xunit.Assert.Equal(0, bridge.ProgramLogin(new object[] { "ana", "secreto" }, out object loginOut, out string loginError));
                 global::Xunit.Assert.Equal(0, loginOut);
                 global::Xunit.Assert.NotEmpty(loginError);
+                // The failures above left the channel faulted, so this delta never left before the
+                // reconnect and is sent once on the new channel.
+                global::Xunit.Assert.Same(global::System.DBNull.Value, bridge.AS_ApplyUpdates("Clientes", data, 0, out int errorCount, ref owner));
             });
         }
 
