@@ -11,7 +11,7 @@ namespace KNmCtpliBD
         /// <summary>
         /// Must be called first. It creates the channel that every other member uses.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string hostAndPort, string serviceName);
 
         /// <summary>
         /// Remembers the login data so that reconnects can log in again. The result code is

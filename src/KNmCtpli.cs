@@ -29,8 +29,8 @@ namespace KNmCtpliBD
         /// Endpoint arguments kept so InicializaServer can rebuild the channel with the same values
         /// that Set_Appserver received.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_hostAndPort;
+        private string g_serviceName;
 
         /// <summary>
         /// Retries once only when the channel had already failed before the call. A second failure
@@ -611,7 +611,7 @@ namespace KNmCtpliBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_hostAndPort, g_serviceName);
             // Passing the fields as out arguments overwrites g_data_out and g_Txterror with the
             // new login's results. A connection failure returns 0 too, with the boxed 0 in place
             // of the data array, and must stop the retry as well.
@@ -621,12 +621,12 @@ namespace KNmCtpliBD
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string hostAndPort, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_hostAndPort = hostAndPort;
+            g_serviceName = serviceName;
             global::System.ServiceModel.IClientChannel previous = (global::System.ServiceModel.IClientChannel)com;
-            com = new global::KactusDiscovery.ServiceWrapper<global::KNmCtpliBD.ServiceReference.IBridgeContract>(valueA, valueB).Channel;
+            com = new global::KactusDiscovery.ServiceWrapper<global::KNmCtpliBD.ServiceReference.IBridgeContract>(hostAndPort, serviceName).Channel;
             // The replaced channel is aborted so that its connection is released; it is often
             // faulted, and Close would throw on it.
             if (previous != null) previous.Abort();

@@ -8,13 +8,13 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// valueA is the application server's host and port (localhost:8808, say), valueB the
-        /// service's name (KNmCtpliWCF).
+        /// The endpoint is net.tcp://hostAndPort/serviceName, for example
+        /// net.tcp://localhost:8808/KNmCtpliWCF.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string hostAndPort, string serviceName)
         {
             global::System.ServiceModel.NetTcpBinding binding = new global::System.ServiceModel.NetTcpBinding(global::System.ServiceModel.SecurityMode.None);
-            global::System.ServiceModel.EndpointAddress address = new global::System.ServiceModel.EndpointAddress("net.tcp://" + valueA + "/" + valueB);
+            global::System.ServiceModel.EndpointAddress address = new global::System.ServiceModel.EndpointAddress("net.tcp://" + hostAndPort + "/" + serviceName);
             Channel = new global::System.ServiceModel.ChannelFactory<T>(binding, address).CreateChannel();
         }
 
