@@ -55,7 +55,7 @@ namespace KNmCtpliBD
                 // faulted, so the delta never left; otherwise the server may have applied it, and
                 // sending it again could apply it twice, so the caller is told instead.
                 InicializaServer();
-                if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
                 object computed = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return computed == null ? global::System.DBNull.Value : computed;
             }
@@ -63,7 +63,7 @@ namespace KNmCtpliBD
             {
                 // The server may have applied the delta before the timeout, so it is not sent again.
                 InicializaServer();
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -159,8 +159,8 @@ namespace KNmCtpliBD
             catch (global::System.TimeoutException ex)
             {
                 // The COM message is the exception type name followed by the fixed inactivity text
-                // in Message, not the timeout's own text.
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                // in InactivityMessage, not the timeout's own text.
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -184,7 +184,7 @@ namespace KNmCtpliBD
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -208,7 +208,7 @@ namespace KNmCtpliBD
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -232,7 +232,7 @@ namespace KNmCtpliBD
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -260,7 +260,7 @@ namespace KNmCtpliBD
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -335,11 +335,11 @@ namespace KNmCtpliBD
             }
             catch (global::System.ServiceModel.CommunicationException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -361,11 +361,11 @@ namespace KNmCtpliBD
             {
                 // The fixed inactivity text is reported in place of the exception's own message,
                 // separated by two spaces.
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -385,11 +385,11 @@ namespace KNmCtpliBD
             }
             catch (global::System.ServiceModel.CommunicationException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -411,11 +411,11 @@ namespace KNmCtpliBD
             }
             catch (global::System.ServiceModel.CommunicationException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -437,11 +437,11 @@ namespace KNmCtpliBD
             }
             catch (global::System.ServiceModel.CommunicationException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -463,11 +463,11 @@ namespace KNmCtpliBD
             }
             catch (global::System.ServiceModel.CommunicationException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.TimeoutException ex)
             {
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -499,7 +499,7 @@ namespace KNmCtpliBD
                 InicializaServer();
                 // Sent again only when the channel was already faulted, so the statement never left;
                 // otherwise it may have run, and the caller is told instead.
-                if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
                 // The cast is repeated because the array from the try block is not definitely
                 // assigned from the compiler's view inside the catch.
                 array = (object[])pDataIN;
@@ -511,7 +511,7 @@ namespace KNmCtpliBD
             {
                 // The statement may have run before the timeout, so it is not sent again.
                 InicializaServer();
-                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (global::System.Exception exception)
             {
@@ -599,7 +599,7 @@ namespace KNmCtpliBD
         /// Inactivity text used as the COM message for timeout and communication failures in
         /// several methods.
         /// </summary>
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public KNmCtpli()
         {
