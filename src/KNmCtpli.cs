@@ -40,10 +40,10 @@ namespace KNmCtpliBD
         {
             try
             {
-                object computed = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is turned into DBNull so the COM side receives an empty variant
                 // rather than a null reference.
-                return computed == null ? global::System.DBNull.Value : computed;
+                return result == null ? global::System.DBNull.Value : result;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -56,8 +56,8 @@ namespace KNmCtpliBD
                 // sending it again could apply it twice, so the caller is told instead.
                 InicializaServer();
                 if (!(ex is global::System.ServiceModel.CommunicationObjectFaultedException)) throw new global::System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
-                object computed = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return computed == null ? global::System.DBNull.Value : computed;
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                return result == null ? global::System.DBNull.Value : result;
             }
             catch (global::System.TimeoutException ex)
             {
@@ -85,7 +85,7 @@ namespace KNmCtpliBD
             object[] paramArray;
             // Anything that is not already an object array is wrapped as a one-element array,
             // because the contract takes object[] by ref.
-            if (Params is object[] && !(Params is global::System.DBNull)) paramArray = (object[])Params;
+            if (Params is object[]) paramArray = (object[])Params;
 
             else
             {
@@ -248,7 +248,7 @@ namespace KNmCtpliBD
         {
             try
             {
-                this.com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData); return;
+                this.com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -280,9 +280,9 @@ namespace KNmCtpliBD
                 // replays fail the same way.
                 g_data_in = p_data_in;
                 object[] array = (object[])p_data_in;
-                global::System.Int32 altResult = com.ProgramLogin(array, out object[] dataOut, out p_txtError);
+                int resultCode = com.ProgramLogin(array, out object[] dataOut, out p_txtError);
                 p_data_out = dataOut;
-                return altResult;
+                return resultCode;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -325,9 +325,9 @@ namespace KNmCtpliBD
 
             try
             {
-                global::System.Int32 altResult = com.Generic(array, out object[] dataOut);
+                int resultCode = com.Generic(array, out object[] dataOut);
                 pDataOUT = dataOut;
-                return altResult;
+                return resultCode;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -428,8 +428,7 @@ namespace KNmCtpliBD
             try
             {
                 object[] array = (object[])pDataIN;
-                global::System.Int32 altResult = com.GenerarRMT(array);
-                return altResult;
+                return com.GenerarRMT(array);
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -455,7 +454,6 @@ namespace KNmCtpliBD
             {
                 object[] array = (object[])pDataIN;
                 com.AsignaEmpresa(array);
-                return;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -486,9 +484,9 @@ namespace KNmCtpliBD
             try
             {
                 array = (object[])pDataIN;
-                var computed = this.com.EjecutarSQL(array, out object[] result, out pStError);
-                pDataOUT = result;
-                return computed;
+                int resultCode = this.com.EjecutarSQL(array, out object[] dataOut, out pStError);
+                pDataOUT = dataOut;
+                return resultCode;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -503,9 +501,9 @@ namespace KNmCtpliBD
                 // The cast is repeated because the array from the try block is not definitely
                 // assigned from the compiler's view inside the catch.
                 array = (object[])pDataIN;
-                var computed = this.com.EjecutarSQL(array, out object[] result, out pStError);
-                pDataOUT = result;
-                return computed;
+                int resultCode = this.com.EjecutarSQL(array, out object[] dataOut, out pStError);
+                pDataOUT = dataOut;
+                return resultCode;
             }
             catch (global::System.TimeoutException ex)
             {
@@ -528,9 +526,9 @@ namespace KNmCtpliBD
             try
             {
                 object[] array = (object[])pDataIn;
-                global::System.Int32 altResult = com.Procesar(array, out object[] dataOut, out pStError);
+                int resultCode = com.Procesar(array, out object[] dataOut, out pStError);
                 pDataOut = dataOut;
-                return altResult;
+                return resultCode;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -565,9 +563,9 @@ namespace KNmCtpliBD
             try
             {
                 array = (object[])pDataIn;
-                global::System.Int32 altResult = this.com.Progreso(array, out object[] dataOut, out pStError);
+                int resultCode = this.com.Progreso(array, out object[] dataOut, out pStError);
                 pDataOut = dataOut;
-                return altResult;
+                return resultCode;
             }
             catch (global::System.ServiceModel.FaultException faultexception)
             {
@@ -577,17 +575,17 @@ namespace KNmCtpliBD
             {
                 InicializaServer();
                 array = (object[])pDataIn;
-                global::System.Int32 altResult = this.com.Progreso(array, out object[] dataOut, out pStError);
+                int resultCode = this.com.Progreso(array, out object[] dataOut, out pStError);
                 pDataOut = dataOut;
-                return altResult;
+                return resultCode;
             }
             catch (global::System.TimeoutException)
             {
                 InicializaServer();
                 array = (object[])pDataIn;
-                global::System.Int32 altResult = this.com.Progreso(array, out object[] dataOut, out pStError);
+                int resultCode = this.com.Progreso(array, out object[] dataOut, out pStError);
                 pDataOut = dataOut;
-                return altResult;
+                return resultCode;
             }
             catch (global::System.Exception exception)
             {
